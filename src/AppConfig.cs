@@ -14,6 +14,8 @@ public class AppConfig {
     }
 
     public static bool isOnline;
+    public static bool consentAnalytics;
+    public static bool consentAds;
     public static bool devMode = false;
 
 

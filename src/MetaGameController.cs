@@ -115,7 +115,7 @@ public class MetaGameController : MonoBehaviour
         subPanelFlowerDetail.SetActive(false);
         // A flowerId of 0 means the pot is empty, so seed choices are listed instead of flower
         // details.
-        if (pot.flowerSetup.flowerId == 0 || pot.flowerSetup.currentAction == MetaGameFlowerPot.FlowerPotActions.Plant)
+        if (pot.flowerSetup.flowerId == 0 || pot.flowerSetup.currentAction == MetaGameFlowerPot.FlowerPotActions.Idle)
         {
             subPanelEmptyPot.SetActive(true);
 

@@ -215,7 +215,7 @@ public class MetaGameFlowerPot : MonoBehaviour {
 
             MenuController.instance.GenerateFloatingCoinsToCurrencyIcon(MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].reward, this.transform.position);
 
-            if (MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].typeReward == MetaFlower.TypesRewards.FreeSeeds || flowerSetup.timesClaimed >= MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].maxTimes) {
+            if (MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].typeReward == MetaFlower.TypeReward.Once || flowerSetup.timesClaimed >= MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].maxTimes) {
                 flowerSetup.growthLevel = 0;
                 flowerSetup.currentAction = FlowerPotActions.Idle;
                 flowerSetup.flowerId = 0;

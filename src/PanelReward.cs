@@ -51,7 +51,7 @@ public class PanelReward : MonoBehaviour
         }
         if (SceneManager.GetActiveScene().name == "Game" && GameController.instance != null)
         {
-            GameController.instance.viewController.GenerateFloatingCoinsToCurrencyIcon(25, base.transform.position, 100, null);
+            GameController.instance.viewController.GenerateFloatingCoinsToCurrencyIcon(25, base.transform.position, 100);
         }
     }
 }

@@ -37,7 +37,7 @@ public class PanelSeedInfo : MonoBehaviour {
 
         textName.text = flower.flowerName;
 
-        if(flower.typeReward == MetaFlower.TypesRewards.OneTimeCoins)
+        if(flower.typeReward == MetaFlower.TypeReward.Once)
         {
             textReward.text =  flower.reward.ToString();
         }

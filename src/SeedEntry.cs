@@ -17,7 +17,7 @@ public class SeedEntry : MonoBehaviour {
         flower = flowerParam;
         pot = potParam;
 
-        if (flower.typeUnlock == MetaFlower.TypesUnlock.Unlocked)
+        if (flower.typeUnlock == MetaFlower.TypeUnlock.UnlockedByDefault)
         {
             UpdateUI(true);
         }

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which end of the map a region block caps, if any.
+/// </summary>
+public enum TopOrBottom
+{
+	Neither,
+	Top,
+	Bottom
+}
