@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class GameInputLetter : MonoBehaviour
+public class GameInputLetter : MonoBehaviour, IPointerEnterHandler
 {
 	public string letter;
 	public Text inputText;
@@ -41,5 +41,10 @@ public class GameInputLetter : MonoBehaviour
 	public void Restart()
 	{
 		inputSprite.sprite = (Sprite)sprites [3];
+	}
+
+	public void OnPointerEnter(PointerEventData eventData)
+	{
+		GameController.instance.OnPointerEnter(eventData, this);
 	}
 }

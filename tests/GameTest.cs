@@ -148,11 +148,31 @@ public abstract class GameTest : IDisposable
         Step();
     }
 
+    // Touches the word's letters in turn, as the event system reports them, and releases.
+    protected static void Drag(string word)
+    {
+        List<GameInputLetter> touched = new List<GameInputLetter>();
+        foreach (char c in word)
+        {
+            GameInputLetter letter = GameController.instance.lettersButtons.First(l => l.letter == c.ToString() && !touched.Contains(l));
+            touched.Add(letter);
+            letter.OnPointerEnter(new PointerEventData());
+        }
+        Input.ReleaseMouseButton(0);
+        Step();
+    }
+
     protected static void PlayLevel(int level)
     {
         Boot();
         GameController.currentLevelNumber = level;
         Load("Game");
-        RunUntil(() => GameController.mapLoaded);
+        WaitForLevel();
+    }
+
+    // Until the Game scene's controller has started and loaded its level.
+    protected static void WaitForLevel()
+    {
+        RunUntil(() => GameController.instance != null && GameController.mapLoaded);
     }
 }

@@ -62,13 +62,13 @@ public class LevelClassTests : GameTest
         Level.CheckWord("rat", true);
 
         Load("Game");
-        RunUntil(() => GameController.mapLoaded);
+        WaitForLevel();
 
         Assert.Equal(new[] { "rat" }, Level.arrayWordsCompleted);
         Assert.True(Shows("rat"));
         Level.RestartLevelSavedData();
         Load("Game");
-        RunUntil(() => GameController.mapLoaded);
+        WaitForLevel();
         Assert.Empty(Level.arrayWordsCompleted);
     }
 }
