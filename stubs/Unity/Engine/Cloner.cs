@@ -206,6 +206,15 @@ namespace UnityEngine
                 }
                 return copy;
             }
+            if (value is IDictionary dictionary)
+            {
+                IDictionary copy = (IDictionary)Activator.CreateInstance(type);
+                foreach (DictionaryEntry entry in dictionary)
+                {
+                    copy.Add(entry.Key, CopyValue(entry.Value, map));
+                }
+                return copy;
+            }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList copy = (IList)Activator.CreateInstance(type);
