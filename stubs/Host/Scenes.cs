@@ -118,6 +118,7 @@ public static class Scenes
         Transform canvas = Canvas();
         MenuController menu = Add<MenuController>(canvas, "MainMenu");
         menu.spritesToogle = Toggles();
+        menu.imageTutorial = Blank("GardenTutorial");
         Audio(menu.gameObject);
 
         DailyRewardPanel daily = Add<DailyRewardPanel>(canvas, "PanelDailyReward");
