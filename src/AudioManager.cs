@@ -80,6 +80,8 @@ public class AudioManager : MonoBehaviour {
         UpdateMusicMute();
         UpdateSoundFxsMute();
 
+        if (toogleButtonsViewController != null)
+            toogleButtonsViewController.BroadcastMessage("UpdateToogleSoundButtons", SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>
