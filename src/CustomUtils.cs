@@ -278,7 +278,7 @@ public class CustomUtils {
     public struct JsonDateTime {
         public long value;
         public static implicit operator DateTime(JsonDateTime jdt) {
-            return DateTime.FromFileTimeUtc(jdt.value);
+            return DateTime.FromFileTime(jdt.value);
         }
         public static implicit operator JsonDateTime(DateTime dt) {
             JsonDateTime jdt = new JsonDateTime ();
