@@ -177,7 +177,8 @@ public class SocialManager : MonoBehaviour
 				StorageManager.AddCurrency(StorageManager.Currencies.Coins, 250);
 				PlayerPrefs.SetInt("InvitedFriendsKey", 1);
 				//update the UI
-				GameController.instance.viewController.UpdateSocialUI();
+				if (GameController.instance != null)
+					GameController.instance.viewController.UpdateSocialUI();
 			}
 		});
 	}
