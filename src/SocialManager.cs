@@ -59,6 +59,7 @@ public class SocialManager : MonoBehaviour
 	{
 		AnalyticsManager.ReportEvent("LogoutFromFacebook", string.Empty, string.Empty);
 		FB.LogOut();
+		isLoggedIn = false;
 	}
 	
 	

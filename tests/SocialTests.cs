@@ -31,4 +31,15 @@ public class SocialTests : GameTest
         Assert.Equal("300", menu.textCurrencyCoins.text);
         Assert.Equal(1, PlayerPrefs.GetInt("InvitedFriendsKey"));
     }
+
+    [Fact]
+    public void LogoutShowsTheLoginButtonAgain()
+    {
+        LogInFromTheMenu();
+
+        MenuController.instance.LogoutFromFacebook();
+
+        Assert.True(MenuController.instance.buttonLoginOnFb.activeSelf);
+        Assert.False(MenuController.instance.buttonLogoutFromFb.activeSelf);
+    }
 }
