@@ -41,12 +41,21 @@ namespace Facebook.Unity
     {
         private const string UserJson = "{\"name\":\"Local Player\",\"first_name\":\"Local\",\"id\":\"1000000000\"}";
 
+        private static bool initCalled;
+
         public static bool IsInitialized { get; private set; }
 
         public static bool IsLoggedIn { get; private set; }
 
+        // As the SDK, a second call only warns: its callback never comes.
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
+            if (initCalled)
+            {
+                Debug.LogWarning("FB stand-in: FB.Init() has already been called.");
+                return;
+            }
+            initCalled = true;
             Debug.Log("FB stand-in: Init");
             Engine.NextFrame(() =>
             {
