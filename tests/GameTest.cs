@@ -103,6 +103,11 @@ public abstract class GameTest : IDisposable
         get { return log.ToString(); }
     }
 
+    protected int LogCount(string text)
+    {
+        return Log.Split(text).Length - 1;
+    }
+
     protected static string Scene
     {
         get { return SceneManager.GetActiveScene().name; }
