@@ -1,5 +1,4 @@
 using System;
-using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using Xunit;
 
