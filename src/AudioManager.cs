@@ -80,8 +80,6 @@ public class AudioManager : MonoBehaviour {
         UpdateMusicMute();
         UpdateSoundFxsMute();
 
-        if (toogleButtonsViewController != null)
-            toogleButtonsViewController.BroadcastMessage("UpdateToogleSoundButtons", SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>

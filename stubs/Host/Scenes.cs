@@ -67,13 +67,15 @@ public static class Scenes
         return canvas.transform;
     }
 
-    static void Audio(GameObject toggleButtonsView)
+    // Built before the scene's other scripts, so that it reads the saved mute flags before they
+    // draw their toggle buttons (Unity's script execution order).
+    static AudioManager Audio()
     {
         AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
         AudioSource music = audio.gameObject.AddComponent<AudioSource>();
         music.clip = Resources.Load<AudioClip>("Music/Theme");
         audio.musicSource = new[] { music };
-        audio.toogleButtonsViewController = toggleButtonsView;
+        return audio;
     }
 
     // A letter tile of the answer grid, the daily reward and the recipe game.
@@ -116,10 +118,11 @@ public static class Scenes
     static void BuildMainMenu()
     {
         Transform canvas = Canvas();
+        AudioManager audio = Audio();
         MenuController menu = Add<MenuController>(canvas, "MainMenu");
         menu.spritesToogle = Toggles();
         menu.imageTutorial = Blank("GardenTutorial");
-        Audio(menu.gameObject);
+        audio.toogleButtonsViewController = menu.gameObject;
 
         DailyRewardPanel daily = Add<DailyRewardPanel>(canvas, "PanelDailyReward");
         daily.Letter = Engine.Prefab("DailyRewardLetter", BuildLetterCell);
@@ -205,6 +208,7 @@ public static class Scenes
     static void BuildGame()
     {
         Transform canvas = Canvas();
+        AudioManager audio = Audio();
         GameObject camera = Camera.main.gameObject;
         GameController game = Add<GameController>(canvas, "GameController");
         game.camera = camera.GetComponent<Camera>();
@@ -219,7 +223,7 @@ public static class Scenes
         view.buttonGarden = Child(view.transform, "ButtonGarden");
         view.buttonGarden.AddComponent<Animator>();
         game.viewController = view;
-        Audio(view.gameObject);
+        audio.toogleButtonsViewController = view.gameObject;
 
         GameObject cellPrefab = Engine.Prefab("LetterResult", BuildLetterCell);
         GameObject rowPrefab = Engine.Prefab("Row", root => { });

@@ -91,7 +91,14 @@ namespace UnityEngine
             nextFrame.Clear();
             foreach (Action action in queued)
             {
-                action();
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
+                }
             }
             foreach (Behaviour b in behaviours.ToArray())
             {
