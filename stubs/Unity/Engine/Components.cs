@@ -27,15 +27,13 @@ namespace UnityEngine
     {
     }
 
-    // Records the state last played and the parameters set.
+    // Keeps the parameters set; nothing is animated.
     public class Animator : Behaviour
     {
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        string state = string.Empty;
 
         public void Play(string stateName)
         {
-            state = stateName;
         }
 
         public void SetBool(string name, bool value)
@@ -50,12 +48,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            state = name;
-        }
-
-        public bool IsPlaying(string stateName)
-        {
-            return state == stateName;
         }
     }
 
@@ -112,11 +104,6 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position)
         {
             positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return positions[index];
         }
     }
 }

@@ -45,12 +45,9 @@ namespace Spine
 
         public string CurrentAnimationName { get; private set; }
 
-        public bool Loop { get; private set; }
-
         public void SetAnimation(int trackIndex, string animationName, bool loop)
         {
             CurrentAnimationName = animationName;
-            Loop = loop;
         }
     }
 }
