@@ -13,9 +13,10 @@ public class ShopTests : GameTest
         return PanelShop.instance.itemsContainer.GetComponentsInChildren<PanelShopItemButton>();
     }
 
-    static PanelShopItemButton Button(PanelShopItemButton[] buttons, ShopManager.ShopItemsIds id)
+    // The product whose id ends so (the ids begin with the game's name).
+    static PanelShopItemButton Button(PanelShopItemButton[] buttons, string product)
     {
-        return buttons.First(b => b.itemIn.shopId == id);
+        return buttons.First(b => b.itemIn.shopId.ToString().EndsWith("_" + product));
     }
 
     [Fact]
@@ -25,7 +26,7 @@ public class ShopTests : GameTest
 
         Assert.Equal(7, buttons.Length);
         Assert.All(buttons, b => Assert.Equal("$0.99", b.itemPrice.text));
-        PanelShopItemButton pack2 = Button(buttons, ShopManager.ShopItemsIds.wordfarm_coins_pack2);
+        PanelShopItemButton pack2 = Button(buttons, "coins_pack2");
         Assert.Equal("coins_pack2", pack2.itemName.text);
         Assert.True(PanelShop.instance.gameObject.activeSelf);
 
@@ -44,7 +45,7 @@ public class ShopTests : GameTest
         Assert.Equal("2500", dailyDeal.specialOfferCoins.text);
 
         IAP.approveNextPurchaseForTests();
-        Button(buttons, ShopManager.ShopItemsIds.wordfarm_coins_pack3).OnClick();
+        Button(buttons, "coins_pack3").OnClick();
         Step(2);
         IAP.approveNextPurchaseForTests();
         dailyDeal.OnClick();
@@ -53,7 +54,7 @@ public class ShopTests : GameTest
         Assert.Equal(25, StorageManager.GetCurrency(StorageManager.Currencies.Stars));
 
         IAP.approveNextPurchaseForTests();
-        Button(buttons, ShopManager.ShopItemsIds.wordfarm_noads).OnClick();
+        Button(buttons, "noads").OnClick();
         Step(2);
         Assert.True(UserManager.NoAdsEnabled);
         Assert.Equal(1, PlayerPrefs.GetInt("noAdsEnabled"));

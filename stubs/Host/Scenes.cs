@@ -279,7 +279,7 @@ public static class Scenes
             name = id.ToString().Substring(id.ToString().IndexOf('_') + 1),
             itemIcon = Blank(id.ToString()),
             shopId = id,
-            shopItemType = id == ShopManager.ShopItemsIds.wordfarm_noads ? ShopManager.ShopItemTypes.NonConsumable : ShopManager.ShopItemTypes.Consumable
+            shopItemType = id.ToString().EndsWith("_noads") ? ShopManager.ShopItemTypes.NonConsumable : ShopManager.ShopItemTypes.Consumable
         }).ToArray();
         shop.buttonDailyDeal = Add<PanelShopItemButton>(root.transform, "DailyDeal");
     }
