@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -126,23 +127,17 @@ public class GameServer
         }
     }
 
+    // The level files, named by their numbers, in number order.
     public static List<string> LevelFiles()
     {
-        List<string> files = new List<string>();
         if (!Directory.Exists(LevelsFolder))
         {
-            return files;
+            return new List<string>();
         }
-        foreach (string file in Directory.GetFiles(LevelsFolder, "*.json"))
-        {
-            int number;
-            if (int.TryParse(Path.GetFileNameWithoutExtension(file), out number))
-            {
-                files.Add(file);
-            }
-        }
-        files.Sort((a, b) => int.Parse(Path.GetFileNameWithoutExtension(a)).CompareTo(int.Parse(Path.GetFileNameWithoutExtension(b))));
-        return files;
+        return Directory.GetFiles(LevelsFolder, "*.json")
+            .Where(file => int.TryParse(Path.GetFileNameWithoutExtension(file), out _))
+            .OrderBy(file => int.Parse(Path.GetFileNameWithoutExtension(file)))
+            .ToList();
     }
 
     public static byte[] BuildBundle()
@@ -177,26 +172,5 @@ public class GameServer
         context.Response.ContentLength64 = bytes.Length;
         context.Response.OutputStream.Write(bytes, 0, bytes.Length);
         context.Response.OutputStream.Close();
-    }
-
-    public static void Main(string[] args)
-    {
-        string address = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-        if (string.IsNullOrEmpty(address))
-        {
-            address = DefaultAddress;
-        }
-
-        GameServer server = Start(address);
-        Console.WriteLine("Listening on " + server.BaseAddress);
-
-        ManualResetEvent stop = new ManualResetEvent(false);
-        Console.CancelKeyPress += (sender, e) =>
-        {
-            e.Cancel = true;
-            stop.Set();
-        };
-        stop.WaitOne();
-        server.Stop();
     }
 }
