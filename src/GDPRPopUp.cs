@@ -14,7 +14,11 @@ public class GDPRPopUp : MonoBehaviour
     public Color[] toggleColors;
     
     private void Start(){
-        ShowMainPanel();
+        if (CheckUserConsent()) {
+            gameObject.SetActive(false);
+        }else{
+            ShowMainPanel();
+        }
     }
 
     /// <summary>

@@ -4,13 +4,13 @@ using Xunit;
 public class ConsentTests : GameTest
 {
     [Fact]
-    public void ThePanelsSwitchAndTheTogglesAreSavedAndReadBack()
+    public void AFirstStartAsksOverTheMenuAndALaterStartReadsTheSavedChoice()
     {
-        Load("AppLoad");
+        Boot();
         GDPRPopUp popUp = Find<GDPRPopUp>();
         Assert.True(popUp.panelHome.activeSelf);
-        Assert.False(GDPRPopUp.CheckUserConsent());
-        Assert.True(AppConfig.consentAnalytics);
+        Assert.Equal(Color.green, popUp.buttonAnalytics.color);
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f), popUp.buttonAds.color);
 
         popUp.ShowManageDataIntroPanel();
         Assert.False(popUp.panelHome.activeSelf);
@@ -27,12 +27,12 @@ public class ConsentTests : GameTest
         Assert.True(popUp.panelProviders.activeSelf);
         popUp.ShowConfirmPanel();
         Assert.True(popUp.panelConfirm.activeSelf);
-        Assert.Equal(0, PlayerPrefs.GetInt("consentAnalytics"));
-        Assert.Equal(1, PlayerPrefs.GetInt("consentAds"));
+        popUp.gameObject.SetActive(false);
 
         AppConfig.consentAnalytics = true;
         AppConfig.consentAds = false;
-        Assert.True(GDPRPopUp.CheckUserConsent());
+        Boot();
+        Assert.False(Find<GDPRPopUp>().gameObject.activeSelf);
         Assert.False(AppConfig.consentAnalytics);
         Assert.True(AppConfig.consentAds);
     }

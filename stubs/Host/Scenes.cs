@@ -112,7 +112,6 @@ public static class Scenes
         Transform canvas = Canvas();
         Add<AppLoader>(canvas, "AppLoader");
         Add<DynamicLoadingText>(canvas, "LoadingText");
-        Add<GDPRPopUp>(canvas, "GDPRPopUp").toggleColors = new[] { new Color(0.5f, 0.5f, 0.5f), Color.green };
     }
 
     static void BuildMainMenu()
@@ -145,6 +144,8 @@ public static class Scenes
         Add<UIParticlesManager>(canvas, "UIParticles");
         Add<TestAds>(canvas, "TestAds");
         Add<Cheats>(canvas, "Cheats");
+        // The privacy pop-up, over the menu, which stays open until the player confirms.
+        Add<GDPRPopUp>(canvas, "GDPRPopUp").toggleColors = new[] { new Color(0.5f, 0.5f, 0.5f), Color.green };
     }
 
     static void BuildLevelSelector()
