@@ -4,28 +4,20 @@ using Xunit;
 
 public class AdsTests : GameTest
 {
-    static void NextLevelFrom(int level)
-    {
-        GameController.currentLevelNumber = level;
-        GameController.instance.LoadNextLevel();
-        Step(12);
-    }
-
     [Fact]
     public void BannersReloadAndTheInterstitialShowsFromLevelFifteen()
     {
-        PlayLevel(2);
+        PlayLevel(14);
         int shown = LogCount("Ads stand-in: banner shows");
         Step(300);
         Assert.Equal(shown + 1, LogCount("Ads stand-in: banner shows"));
         Assert.Equal(shown + 1, LogCount("Ads stand-in: banner hides"));
 
-        NextLevelFrom(14);
+        FinishLevel("horse", "shore", "hose", "rose");
+        WaitForLevel();
+        Assert.Equal(15, GameController.currentLevelNumber);
         Assert.Equal(0, LogCount("interstitial shows"));
-        GameController.currentLevelNumber = 2;
-        Load("Game");
-        RunUntil(() => GameController.mapLoaded);
-        NextLevelFrom(15);
+        FinishLevel("wheat", "heat", "what", "hat");
 
         Assert.Equal(1, LogCount("Ads stand-in: interstitial shows"));
         Assert.Equal(1, PlayerPrefs.GetInt("instertitialCounter"));
@@ -35,9 +27,9 @@ public class AdsTests : GameTest
     public void NoAdsBoughtEarlierStopsBannersAndInterstitials()
     {
         PlayerPrefs.SetInt("noAdsEnabled", 1);
-        PlayLevel(2);
+        PlayLevel(15);
         Step(300);
-        NextLevelFrom(15);
+        FinishLevel("wheat", "heat", "what", "hat");
         AdsManager.ShowBanner();
         AdsManager.ShowInterstitial();
 

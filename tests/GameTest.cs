@@ -66,6 +66,7 @@ public abstract class GameTest : IDisposable
         }
         Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
+        Environment.SetEnvironmentVariable("LEVELS_VERSION", null);
         UnityEngine.Random.InitState(1);
         Console.SetOut(log);
     }
@@ -165,6 +166,18 @@ public abstract class GameTest : IDisposable
         }
         Input.ReleaseMouseButton(0);
         Step();
+    }
+
+    // Finds the level's words, waits for its end screen and presses next.
+    protected static void FinishLevel(params string[] words)
+    {
+        foreach (string word in words)
+        {
+            Drag(word);
+        }
+        Step(13);
+        GameController.instance.LoadNextLevel();
+        Step(13);
     }
 
     protected static void PlayLevel(int level)

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Ten levels make two regions of five: blocks of region -1 and 2 are the bottom and top caps.
+// Fifteen levels make three regions of five: blocks of region -1 and 3 are the bottom and top caps.
 public class MapTests : GameTest
 {
     static MapControl Map
@@ -31,17 +31,10 @@ public class MapTests : GameTest
         return block.levelButtons.Select(b => b.image.sprite.name + (b.GetComponent<Animator>().GetBool("Bouncing") ? "+" : "")).ToArray();
     }
 
-    // Plays the level to its end screen and presses next.
     static void Finish(int level, params string[] words)
     {
         PlayLevel(level);
-        foreach (string word in words)
-        {
-            Drag(word);
-        }
-        Step(13);
-        GameController.instance.LoadNextLevel();
-        Step(13);
+        FinishLevel(words);
         Assert.Equal("LevelSelector", Scene);
     }
 
@@ -52,8 +45,8 @@ public class MapTests : GameTest
 
         List<BlockRegionControl> blocks = Blocks();
         Assert.Equal(new[] { -2, -1, 0, 1, 2 }, blocks.Select(b => b.index));
-        Assert.Equal(new[] { "Region1", "RegionBottom", "Region1", "Region2", "ComingSoon" }, blocks.Select(b => b.bckImage.sprite.name));
-        Assert.Equal(new[] { true, false, true, true, false }, blocks.Select(b => b.levelButtonsContainer.activeSelf));
+        Assert.Equal(new[] { "Region1", "RegionBottom", "Region1", "Region2", "Region1" }, blocks.Select(b => b.bckImage.sprite.name));
+        Assert.Equal(new[] { true, false, true, true, true }, blocks.Select(b => b.levelButtonsContainer.activeSelf));
         Assert.Equal(new[] { "LevelOpen", "LevelOpen", "LevelOpen", "LevelCurrent+", "LevelLocked" }, Looks(blocks[2]));
         Assert.Equal(new[] { "LevelLocked", "LevelLocked", "LevelLocked", "LevelLocked", "LevelStar" }, Looks(blocks[3]));
         Assert.Equal("4", Map.currentLevelButton.GetComponentInChildren<Text>().text);
@@ -77,10 +70,10 @@ public class MapTests : GameTest
     [Fact]
     public void WithEveryLevelDoneTheLastLevelIsTheCurrentOne()
     {
-        OpenMap(10);
+        OpenMap(15);
 
-        BlockRegionControl region = Blocks().Single(b => b.index == 1);
-        Assert.Equal(new[] { "LevelOpen", "LevelOpen", "LevelOpen", "LevelOpen", "LevelStar+" }, Looks(region));
+        BlockRegionControl region = Blocks().Single(b => b.index == 2);
+        Assert.Equal(new[] { "LevelOpen", "LevelOpen", "LevelOpen", "LevelOpen", "LevelCurrent+" }, Looks(region));
         Assert.Same(region.levelButtons[4].transform, Map.currentLevelButton);
         Assert.Equal(0, Map.currentLevelButton.position.y);
     }
@@ -96,6 +89,8 @@ public class MapTests : GameTest
         List<BlockRegionControl> blocks = Blocks();
         Assert.Equal(new[] { -1, 0, 1, 2, 3 }, blocks.Select(b => b.index));
         Assert.Equal(new[] { -18f, -8, 2, 12, 22 }, blocks.Select(b => b.transform.position.y));
+        Assert.Equal("ComingSoon", blocks[4].bckImage.sprite.name);
+        Assert.False(blocks[4].levelButtonsContainer.activeSelf);
         Map.RecenterMap();
         Step();
         Assert.Equal(new[] { -2, -1, 0, 1, 2 }, Blocks().Select(b => b.index));
@@ -122,8 +117,7 @@ public class MapTests : GameTest
     [Fact]
     public void AfterTheLastLevelTheMapSaysItIsTheEnd()
     {
-        PlayerPrefs.SetInt("nextLevelForStarsReward", 20);
-        Finish(10, "flower", "wolf", "flow", "lower");
+        Finish(15, "wheat", "heat", "what", "hat");
 
         PanelMessage panel = PopUpMessageManager.panelMessage;
         Assert.StartsWith("Congratulations, you completed the last level", panel.textWithImage.text);

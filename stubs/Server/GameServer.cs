@@ -12,7 +12,17 @@ using System.Web;
 
 public class GameServer
 {
-    public const int LevelsVersion = 1;
+    // A setting: the environment variable LEVELS_VERSION, the version of the levels served,
+    // default 1. A start that finds it above the saved one downloads the levels again.
+    public static int LevelsVersion
+    {
+        get
+        {
+            int version;
+            return int.TryParse(Environment.GetEnvironmentVariable("LEVELS_VERSION"), out version) ? version : 1;
+        }
+    }
+
     public const string DefaultAddress = "http://127.0.0.1:5080/";
 
     private readonly HttpListener listener = new HttpListener();
