@@ -64,6 +64,7 @@ public class AppLoader : MonoBehaviour {
         if (!AppConfig.isOnline)
         {
             ProccessNoInternet();
+            yield break;
         }
 
         WWWForm form = new WWWForm();
@@ -81,6 +82,10 @@ public class AppLoader : MonoBehaviour {
             if (www.text.Contains("OK_"))
             {
                 WWWManager.instance.StartCoroutine(AnalizeGameSettingsJson(www.text.Replace("OK_", string.Empty)));
+            }
+            else
+            {
+                ProccessNoInternet();
             }
         }
         else
@@ -124,6 +129,7 @@ public class AppLoader : MonoBehaviour {
             if (AssetsBundleManager.bundleDownloadState == AssetsBundleManager.BundleDownloadStates.Error)
             {
                 Debug.Log("Bundle download error!");
+                ProccessNoInternet();
             }
             else if (AssetsBundleManager.bundleDownloadState == AssetsBundleManager.BundleDownloadStates.Done)
             {

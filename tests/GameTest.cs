@@ -8,7 +8,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -24,13 +26,11 @@ public abstract class GameTest : IDisposable
     static readonly List<(FieldInfo field, object value, object[] items)> statics = new List<(FieldInfo, object, object[])>();
     readonly StringWriter log = new StringWriter();
     readonly TextWriter console = Console.Out;
+    readonly List<HttpListener> listeners = new List<HttpListener>();
 
     static GameTest()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        serverUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-        probe.Stop();
+        serverUrl = FreeAddress();
         GameServer.Start(serverUrl);
         Scenes.Register();
         foreach (Type type in typeof(GameController).Assembly.GetTypes().Concat(typeof(Engine).Assembly.GetTypes()))
@@ -71,6 +71,38 @@ public abstract class GameTest : IDisposable
         Console.SetOut(log);
     }
 
+    static string FreeAddress()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        return address;
+    }
+
+    // A server of the test's own, for answers the game server stand-in never gives: a request whose
+    // path ends with a key gets its text, any other is not found. The game's addresses go to it.
+    protected void Serve(Dictionary<string, string> answers)
+    {
+        HttpListener listener = new HttpListener();
+        listener.Prefixes.Add(FreeAddress());
+        listener.Start();
+        listeners.Add(listener);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", listener.Prefixes.Single());
+        Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context = await listener.GetContextAsync();
+                string answer = answers.FirstOrDefault(a => context.Request.Url.AbsolutePath.EndsWith(a.Key)).Value;
+                context.Response.StatusCode = answer == null ? 404 : 200;
+                byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "Not found");
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+        });
+    }
+
     static void Refill(object collection, object[] items)
     {
         if (collection is Array array)
@@ -96,6 +128,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        listeners.ForEach(listener => listener.Close());
         Assert.DoesNotContain("Exception", log.ToString());
     }
 

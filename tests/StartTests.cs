@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -32,14 +34,35 @@ public class StartTests : GameTest
         Assert.Equal("MainMenu", Scene);
     }
 
-    [Fact]
-    public void StartWithoutTheServerShowsNoInternet()
+    static void StartShowsNoInternet()
     {
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:1/");
         Load("AppLoad");
         AppLoader loader = Find<AppLoader>();
-
         RunUntil(() => loader.panelNoInternet.activeSelf);
+    }
+
+    [Fact]
+    public void StartWithoutTheServerOrItsLevelsShowsNoInternet()
+    {
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:1/");
+        StartShowsNoInternet();
+        Assert.Equal("AppLoad", Scene);
+
+        // An offline device asks the server nothing more.
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server);
+        StartShowsNoInternet();
+        Thread.Sleep(300);
+        Step(3);
+        Assert.DoesNotContain("From game settings", Log);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        Serve(new Dictionary<string, string> { { "get_time.php", "OK" }, { "query.php", "Server busy" } });
+        StartShowsNoInternet();
+        Serve(new Dictionary<string, string> { { "get_time.php", "OK" }, { "query.php", "OK_{\"numLevels\":15,\"levelsVersionControl\":1}" } });
+        StartShowsNoInternet();
+        Assert.Contains("Bundle download error!", Log);
         Assert.Equal("AppLoad", Scene);
     }
 }
