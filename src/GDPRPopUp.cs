@@ -75,9 +75,9 @@ public class GDPRPopUp : MonoBehaviour
 
     public static bool CheckUserConsent(){
         bool result = false;
-        // A missing analytics key counts as consent, so analytics reads as on before any choice is
-        // saved.
-        if (PlayerPrefs.GetInt("consentAnalytics", 1) == 1) {
+        // A missing analytics key counts as no consent, so analytics reads as off before any choice
+        // is saved.
+        if (PlayerPrefs.GetInt("consentAnalytics", 0) == 1) {
             AppConfig.consentAnalytics = true;
         }else{
             AppConfig.consentAnalytics = false;

@@ -9,7 +9,8 @@ public class ConsentTests : GameTest
         Boot();
         GDPRPopUp popUp = Find<GDPRPopUp>();
         Assert.True(popUp.panelHome.activeSelf);
-        Assert.Equal(Color.green, popUp.buttonAnalytics.color);
+        Assert.False(AppConfig.consentAnalytics);
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f), popUp.buttonAnalytics.color);
         Assert.Equal(new Color(0.5f, 0.5f, 0.5f), popUp.buttonAds.color);
 
         popUp.ShowManageDataIntroPanel();
@@ -21,7 +22,7 @@ public class ConsentTests : GameTest
         popUp.ToggleAds();
         Assert.Equal(Color.green, popUp.buttonAds.color);
         Assert.Equal(-1, popUp.buttonAds.transform.localScale.x);
-        Assert.Equal(new Color(0.5f, 0.5f, 0.5f), popUp.buttonAnalytics.color);
+        Assert.Equal(Color.green, popUp.buttonAnalytics.color);
         popUp.ShowProvidersPanel();
         Assert.False(popUp.panelManageData.activeSelf);
         Assert.True(popUp.panelProviders.activeSelf);
@@ -29,11 +30,11 @@ public class ConsentTests : GameTest
         Assert.True(popUp.panelConfirm.activeSelf);
         popUp.gameObject.SetActive(false);
 
-        AppConfig.consentAnalytics = true;
+        AppConfig.consentAnalytics = false;
         AppConfig.consentAds = false;
         Boot();
         Assert.False(Find<GDPRPopUp>().gameObject.activeSelf);
-        Assert.False(AppConfig.consentAnalytics);
+        Assert.True(AppConfig.consentAnalytics);
         Assert.True(AppConfig.consentAds);
     }
 }
