@@ -34,7 +34,7 @@ public class LocalNotificationsManager : MonoBehaviour
                     if (parsedDate > currentDate)
                     {
                         newList.Add(parsedDate);
-                        newSavedDates += parsedDate + ",";
+                        newSavedDates += CustomUtils.GetDateOnStringFormat(parsedDate) + ",";
                     }
                 }
             }
@@ -124,6 +124,7 @@ public class LocalNotificationsManager : MonoBehaviour
 
         // Save also internally on playerprefs , no API on Simple Android!
         AddNewNotificationTime(now);
+        PlayerPrefs.SetString("notificationDate_" + id, CustomUtils.GetDateOnStringFormat(now));
 
         var notificationParams = new NotificationParams
         {
@@ -145,6 +146,11 @@ public class LocalNotificationsManager : MonoBehaviour
 
     public static void CancelNotification(int id)
     {
+        // The cancelled time leaves the saved list, so it no longer blocks a close schedule.
+        if (PlayerPrefs.HasKey("notificationDate_" + id))
+        {
+            PlayerPrefs.SetString("notificationsDates", PlayerPrefs.GetString("notificationsDates", string.Empty).Replace(PlayerPrefs.GetString("notificationDate_" + id) + ",", string.Empty));
+        }
         NotificationManager.Cancel(id);
     }
 

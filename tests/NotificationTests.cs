@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,9 @@ public class NotificationTests : GameTest
         Assert.DoesNotContain("too close", Log);
         Assert.Contains("Notifications stand-in: scheduled id 6", Log);
         Assert.Equal(2, LocalNotificationsManager.GetRegisteredNotificationsTimes().Count);
+        LocalNotificationsManager.CancelNotification(6);
+        LocalNotificationsManager.CreateLocalNotification(8, 1440 - 40, "where 6 was");
+        Assert.Contains("Notifications stand-in: scheduled id 8", Log);
 
         MenuController.instance.ToogleNotificationsEnabled();
         LocalNotificationsManager.CreateLocalNotification(7, 100, "while off");
@@ -22,7 +26,6 @@ public class NotificationTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("notificationsEnabled"));
         Assert.Equal("ToggleOff", MenuController.instance.buttonNotifications.sprite.name);
 
-        LocalNotificationsManager.CancelNotification(6);
         Assert.Contains("Notifications stand-in: cancelled id 6", Log);
         LocalNotificationsManager.CancelAllNotifications();
         Assert.Empty(LocalNotificationsManager.GetRegisteredNotificationsTimes());
@@ -41,5 +44,21 @@ public class NotificationTests : GameTest
         Assert.Contains("Notifications stand-in: scheduled id 1", Log);
         DateTime saved = Assert.Single(LocalNotificationsManager.GetRegisteredNotificationsTimes());
         Assert.InRange((saved - DateTime.Now).TotalMinutes, 9, 10);
+
+        // The pruned list is read back after the device's locale changes.
+        CultureInfo locale = CultureInfo.CurrentCulture;
+        DateTime christmas = new DateTime(DateTime.Now.Year + 1, 12, 25, 18, 30, 0);
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        LocalNotificationsManager.AddNewNotificationTime(christmas);
+        LocalNotificationsManager.GetRegisteredNotificationsTimes();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(christmas, LocalNotificationsManager.GetRegisteredNotificationsTimes()[1]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = locale;
+        }
     }
 }
