@@ -159,9 +159,7 @@ public class RecipeMiniGameController : MonoBehaviour
 
         foreach (string str in recipeWordsUpperCase)
         {
-            // The result of Replace is discarded, so the split below is by comma only.
-            str.Replace(" ", ",");
-            string[] splitArray = str.Split(',');
+            string[] splitArray = str.Replace(" ", ",").Split(',');
             List<RecipeWord> recipeWords = new List<RecipeWord>();
 
             for (int i = 0; i < splitArray.Length; i++)
@@ -322,6 +320,7 @@ public class RecipeMiniGameController : MonoBehaviour
         else
         {
             completedRows++;
+            completed = true;
             UpdateButtons();
         }
     }
@@ -386,7 +385,7 @@ public class RecipeMiniGameController : MonoBehaviour
             textReward.text = "x" + (rewardForRowCompleted * completedRows).ToString();
         }
 
-        // This reads the field, and nothing shown sets it to true. CheckIfCompletedPuzzle and
+        // This reads the field, set once the whole puzzle is solved. CheckIfCompletedPuzzle and
         // CheckRow use their own locals named completed.
         hintButton.interactable = !completed;
     }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The first recipe is "Apple Pie" with the rows "apple,flour,sugar", "butter,eggs" and "salt".
+// The first recipe is "Apple Pie" with the rows "apple,flour,sugar", "butter eggs" and "salt".
 public class RecipeTests : GameTest
 {
     static RecipeMiniGameController Recipe
@@ -68,6 +68,7 @@ public class RecipeTests : GameTest
         Assert.True(Recipe.claimButton.activeSelf);
         Assert.False(Recipe.giveUpButton.activeSelf);
         Assert.Equal("x50", Recipe.textReward.text);
+        Assert.Equal("eggs", Recipe.m_rowsAnswers[1][1].answerString);
 
         Recipe.WatchVideoForHint();
         Step(2);
