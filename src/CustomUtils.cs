@@ -126,11 +126,11 @@ public class CustomUtils {
     }
 
     /// <summary>
-    /// The fraction is rounded away: 1234.6 gives "1,235".
+    /// The fraction is rounded away: 1234.6 gives "1,235". Below one half it rounds to "0".
     /// </summary>
     public static string GetIntFormated(float num) {
         string format = "0";
-        if (num != 0) {
+        if (Math.Abs(num) >= 0.5f) {
             format = num.ToString("#,#");
         }
         
@@ -169,7 +169,7 @@ public class CustomUtils {
         }
         else {
             Debug.Log("Loading... checking for internet...");
-            WWW www = new WWW("http://studio.example/word-farm/get_time.php");
+            using WWW www = new WWW("http://studio.example/word-farm/get_time.php");
             yield return www;
 
             if (www.error != null) {

@@ -27,6 +27,11 @@ public class ExtraWordManager : MonoBehaviour
 	{
 		Debug.Log ("Loading database:" + DatabaseName);
 
+		if (_connection != null) {
+			_connection.Close ();
+			_connection = null;
+		}
+
 		var filepath = String.Format ("{0}/{1}", Application.persistentDataPath, DatabaseName);
 
 		if (!File.Exists (filepath)) {
@@ -35,9 +40,13 @@ public class ExtraWordManager : MonoBehaviour
 
 
 			//Android need to use WWW 
-			var loadDb = new WWW ("jar:file://" + Application.dataPath + "!/assets/" + DatabaseName);// this is the path to the streamingAssets in android
+			using var loadDb = new WWW ("jar:file://" + Application.dataPath + "!/assets/" + DatabaseName);// this is the path to the streamingAssets in android
 
 			while (!loadDb.isDone) {
+			}
+			// A failed load saves and opens nothing, so the next start copies the database again
+			if (loadDb.error != null) {
+				return;
 			}
 			// then save to Application.persistentDataPath
 			File.WriteAllBytes (filepath, loadDb.bytes);

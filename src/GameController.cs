@@ -140,6 +140,7 @@ public class GameController : MonoBehaviour
 		else if (currentLevelNumber == 55 && !PlayerPrefs.HasKey("Lvl55Msg") && PlayerPrefs.GetInt("InvitedFriendsKey", 0) == 0)
 		{
 			PopUpMessageManager.OpenMessagePanel(false, "If you are enjoying the game, invite your friends to play as well. As a bonus you will receive 250 coins!", null, null, PanelMessage.MessageType.MistakeSocial);
+			PlayerPrefs.SetInt("Lvl55Msg", 1);
 		}
 
 		if (!ShopManager.shopItemsInitialized && ShopManager.instance != null)
@@ -204,8 +205,8 @@ public class GameController : MonoBehaviour
 			}
 			else
 			{
-				// Unlike the branch above, this one does not check dogSpineController for null.
-				dogSpineController.gameObject.SetActive(false);
+				if (dogSpineController != null)
+					dogSpineController.gameObject.SetActive(false);
 				dogIsEnabled = false;
 			}
 

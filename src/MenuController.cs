@@ -381,7 +381,7 @@ public class MenuController : MonoBehaviour
     IEnumerator GetServerTime()
     {
         string url = "http://studio.example/word-farm/get_time.php";
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
         // The body must contain "OK". What is left after removing it is parsed as the server time.
         // On any failure no check runs this session.

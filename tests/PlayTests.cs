@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Level 1 is "now" with one row "now,own"; level 2 is "star" with the rows "rat,art" and "star";
@@ -42,6 +44,18 @@ public class PlayTests : GameTest
         Step(12);
         WaitForLevel();
         Assert.Equal("Level 2", Game.viewController.textLevelNumber.text);
+    }
+
+    [Fact]
+    public void ALevelWhoseSceneHasNoDogStillOpens()
+    {
+        Boot();
+        GameController.currentLevelNumber = 1;
+        SceneManager.LoadScene("Game");
+        Step();
+        Find<GameController>().dogSpineController = null;
+        WaitForLevel();
+        Assert.True(Game.canPlay);
     }
 
     [Fact]
@@ -164,6 +178,26 @@ public class PlayTests : GameTest
         Drag("on");
         Assert.Equal(25, PlayerPrefs.GetInt("extraWords"));
         Assert.True(Game.viewController.buttonPlayBallGame.activeSelf);
+    }
+
+    [Fact]
+    public void AWordListThatFailedToCopyIsCopiedAtTheNextLevel()
+    {
+        Boot();
+        string assets = Directory.CreateTempSubdirectory("assets").FullName;
+        Directory.CreateSymbolicLink(Path.Combine(assets, "Resources"), Path.Combine(Application.dataPath, "Resources"));
+        Application.dataPath = assets;
+        GameController.currentLevelNumber = 1;
+        Load("Game");
+        WaitForLevel();
+        Drag("won");
+        Assert.Equal(0, UserManager.extraWords);
+
+        Application.dataPath = null;
+        Load("Game");
+        WaitForLevel();
+        Drag("won");
+        Assert.Equal(1, UserManager.extraWords);
     }
 
     static BallsMiniGameController StartBallGame()

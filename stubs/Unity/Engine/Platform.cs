@@ -38,11 +38,17 @@ namespace UnityEngine
             set { persistentPath = value; }
         }
 
-        // The project's Assets folder, found above the running program.
+        static string assetsPath;
+
+        // The project's Assets folder, found above the running program, or the tests' own folder.
         public static string dataPath
         {
             get
             {
+                if (assetsPath != null)
+                {
+                    return assetsPath;
+                }
                 for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
                 {
                     string assets = Path.Combine(dir.FullName, "Assets");
@@ -53,6 +59,7 @@ namespace UnityEngine
                 }
                 throw new DirectoryNotFoundException("No Assets folder above " + AppContext.BaseDirectory);
             }
+            set { assetsPath = value; }
         }
 
         public static RuntimePlatform platform

@@ -21,7 +21,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : IWaitable
+    public class WWW : IWaitable, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         volatile bool done;
@@ -63,6 +63,11 @@ namespace UnityEngine
         public string text
         {
             get { return Encoding.UTF8.GetString(bytes); }
+        }
+
+        // Nothing native is held here to release.
+        public void Dispose()
+        {
         }
 
         static string Redirect(string url)
