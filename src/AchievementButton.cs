@@ -142,7 +142,7 @@ public class AchievementButton : MonoBehaviour
         // The floating coins always show rewardByLevel, whatever amount was actually paid.
         MenuController.instance.GenerateFloatingCoinsToCurrencyIcon(rewardByLevel, transform.position);
         MenuController.instance.achievementsManager.InitializeAchievements();
-        AchievementsManager.achievementReadyForCollect = false;
+        MenuController.instance.achievementsManager.CheckIfTherePendingToClaimAchievements();
     }
     private void Update()
     {

@@ -70,7 +70,8 @@ public class AnimalSpineController : MonoBehaviour
         skeletonAnimation.state.SetAnimation(0, animationName, false);
 
         // Returns to a random idle once the one-shot reaction has finished; a second reaction
-        // before then queues another return to idle.
+        // before then replaces the pending return to idle.
+        CancelInvoke("RestartIdle");
         Invoke("RestartIdle", time);
     }
 

@@ -30,6 +30,10 @@ public class PanelFriends : MonoBehaviour
         // arrives.
         FB.API(query, HttpMethod.GET, delegate(IGraphResult result)
         {
+            if (!string.IsNullOrEmpty(result.Error) || result.Cancelled)
+            {
+                return;
+            }
             Dictionary<string, object> dictionary = (Dictionary<string, object>)Json.Deserialize(result.RawResult);
             List<object> list = (List<object>)dictionary["data"];
             foreach (object item in list)

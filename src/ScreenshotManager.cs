@@ -34,6 +34,7 @@ public class ScreenshotManager : MonoBehaviour {
         screenTexture.Apply ();
 
         byte[] dataToSave = screenTexture.EncodeToPNG ();   
+        Destroy (screenTexture);
         string destination = System.IO.Path.Combine (Application.persistentDataPath, ScreenshotName);
         System.IO.File.WriteAllBytes (destination, dataToSave);
         // Set back to false only after the write. If encoding or writing throws, the flag stays

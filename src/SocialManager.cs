@@ -173,7 +173,7 @@ public class SocialManager : MonoBehaviour
 
 		FB.AppRequest("I'm playing Word Farm Animal Kingdom! Come and join me!", null, null, null, null, null, "Word Farm Animal Kingdom", result => {
 			Debug.Log($"App request:{result.RawResult}");
-			if (PlayerPrefs.GetInt("InvitedFriendsKey", 0) == 0)
+			if (string.IsNullOrEmpty(result.Error) && !result.Cancelled && PlayerPrefs.GetInt("InvitedFriendsKey", 0) == 0)
 			{
 				StorageManager.AddCurrency(StorageManager.Currencies.Coins, 250);
 				PlayerPrefs.SetInt("InvitedFriendsKey", 1);

@@ -12,7 +12,7 @@ public class UIIntValueAutoLerp : MonoBehaviour
     private void Start()
     {
         textValue = base.gameObject.GetComponent<Text>();
-        // valueHelper starts at 0, so Update replaces this with a count up from zero.
+        valueHelper = StorageManager.GetCurrency(valueType);
         textValue.text = CustomUtils.GetIntFormated(Mathf.RoundToInt(StorageManager.GetCurrency(valueType)));
     }
 

@@ -85,7 +85,7 @@ public class BehaviourTests : GameTest
         Step(2);
 
         Assert.Equal(holder.transform, flier.transform.parent);
-        Assert.NotEqual("50", coins.text);
+        Assert.Equal("50", coins.text);
         Assert.InRange(fill.fillAmount, 0.01f, 0.9f);
         Vector3 firstTarget = butterfly.targetPosition;
         Assert.InRange(firstTarget.x, -540, 540);
@@ -104,8 +104,10 @@ public class BehaviourTests : GameTest
         Assert.True(flier == null);
         Assert.Null(fill.GetComponent<ImageAutoFill>());
         Assert.Contains(AudioManager.sources, source => source.clip != null && source.clip.name == "Claim");
-        Assert.Equal("50", coins.text);
         Assert.Equal("FPS - 1.00", fps.FPSText.text);
+        StorageManager.AddCurrency(StorageManager.Currencies.Coins, 100);
+        Step();
+        Assert.Equal("70", coins.text);
     }
 
     [Fact]
