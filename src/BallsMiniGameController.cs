@@ -37,7 +37,7 @@ public class BallsMiniGameController : MonoBehaviour {
 
     public int giftPosition;
 
-    int rewardCoins = 100;
+    int rewardCoins = AppConfig.rewardCoinsPerExtraWords;
     float cameraZposition = 90f;
     public GameStates gameState;
 

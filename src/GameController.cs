@@ -382,7 +382,7 @@ public class GameController : MonoBehaviour
             Debug.Log("Player did make 5 mistakes.");
 
             // Show popup asking if player wants to buy a hint
-            if (StorageManager.GetCurrency(StorageManager.Currencies.Coins) >= 25)
+            if (StorageManager.GetCurrency(StorageManager.Currencies.Coins) >= AppConfig.pricePowerUp_Hint)
             {
                 // Show message informing how to buy the hint
                 PopUpMessageManager.OpenMessagePanel(false, "If you are stuck, remember that you can always use your coins to buy hints.", null, null, PanelMessage.MessageType.MistakeHintWithoutVideo);
@@ -405,7 +405,7 @@ public class GameController : MonoBehaviour
         }
 
 		// Check if player has enough to buy hint, make better button highlight
-		if (mistakesInRow >= 10 && StorageManager.GetCurrency(StorageManager.Currencies.Coins) >= 25)
+		if (mistakesInRow >= 10 && StorageManager.GetCurrency(StorageManager.Currencies.Coins) >= AppConfig.pricePowerUp_Hint)
 		{
 			animatorButtonHint.SetBool("Bouncing", true);
 		}
@@ -460,13 +460,13 @@ public class GameController : MonoBehaviour
 
 		if (rewardPlayerAfterLevel)
 		{
-			StorageManager.AddCurrency(StorageManager.Currencies.Coins, 25);
+			StorageManager.AddCurrency(StorageManager.Currencies.Coins, AppConfig.rewardCoinsPerLevel);
 			rewardPlayerAfterLevel = false;
 		}
         
 		if (rewardPlayerAfterLevelForRegion)
 		{
-			StorageManager.AddCurrency(StorageManager.Currencies.Coins, 100);
+			StorageManager.AddCurrency(StorageManager.Currencies.Coins, AppConfig.rewardCoinsPerRegion);
 			rewardPlayerAfterLevelForRegion = false;
 		}
 
@@ -681,7 +681,7 @@ public class GameController : MonoBehaviour
 
 		// Coins are spent only when the balance covers the cost, and the shop opens otherwise.
 		// Prices are 25 for a letter, 50 for a word and 100 for first letters.
-		if (!StorageManager.ConsumeCurrency (StorageManager.Currencies.Coins, 25)) {
+		if (!StorageManager.ConsumeCurrency (StorageManager.Currencies.Coins, AppConfig.pricePowerUp_Hint)) {
 			viewController.OpenShop ();
 			return;
 		}
@@ -699,7 +699,7 @@ public class GameController : MonoBehaviour
 		if (!canPlay)
 			return;
 
-		if (!StorageManager.ConsumeCurrency (StorageManager.Currencies.Coins, 50)) {
+		if (!StorageManager.ConsumeCurrency (StorageManager.Currencies.Coins, AppConfig.pricePowerUp_Word)) {
 			viewController.OpenShop ();
 			return;
 		}
@@ -721,7 +721,7 @@ public class GameController : MonoBehaviour
 		if (currentLevel.CheckIfAllFirstLettersAreVisible ())
 			return;
         
-		if (!StorageManager.ConsumeCurrency (StorageManager.Currencies.Coins, 100))
+		if (!StorageManager.ConsumeCurrency (StorageManager.Currencies.Coins, AppConfig.pricePowerUp_FirstLetter))
 		{
 			viewController.OpenShop ();
 			return;

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Data;
 
 public class MenuController : MonoBehaviour
 {
@@ -374,8 +375,8 @@ public class MenuController : MonoBehaviour
         Debug.Log("Scheduling next reward at: " + strDate);
         PlayerPrefs.SetString("lastDailyRewardTime", strDate);
 
-        // Notification id 0 is used for every daily reminder.
-        LocalNotificationsManager.CreateLocalNotification(0, minutesForNextReward, "Your daily challenge is ready. Play now!", string.Empty);
+        // The same notification id is used for every daily reminder.
+        LocalNotificationsManager.CreateLocalNotification((int)NotificationId.DailyReward, minutesForNextReward, "Your daily challenge is ready. Play now!", string.Empty);
     }
 
     IEnumerator GetServerTime()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Data;
 
 public class MetaGameController : MonoBehaviour
 {
@@ -178,8 +179,8 @@ public class MetaGameController : MonoBehaviour
         // future.
         DateTime updatedDate = (DateTime)currentPotFocused.flowerSetup.timeForUpgrade;
         currentPotFocused.flowerSetup.timeForUpgrade = (CustomUtils.JsonDateTime)updatedDate.AddMinutes(-30d);
-        LocalNotificationsManager.CancelNotification(1 + currentPotFocused.potId);
-        LocalNotificationsManager.CancelNotification(13 + currentPotFocused.potId);
+        LocalNotificationsManager.CancelNotification((int)NotificationId.FlowerWater + currentPotFocused.potId);
+        LocalNotificationsManager.CancelNotification((int)NotificationId.FlowerHarvest + currentPotFocused.potId);
 
         if (DateTime.Now < (DateTime)currentPotFocused.flowerSetup.timeForUpgrade)
         {
@@ -189,12 +190,12 @@ public class MetaGameController : MonoBehaviour
             {
                 Debug.Log("Notifications: water");
                 // notification for water
-                LocalNotificationsManager.CreateLocalNotification(1 + currentPotFocused.potId, minutesDurationToWater, "Your plant needs watering!", string.Empty);
+                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerWater + currentPotFocused.potId, minutesDurationToWater, "Your plant needs watering!", string.Empty);
             }
             else
             {
                 Debug.Log("Notifications: harvest");
-                LocalNotificationsManager.CreateLocalNotification(1 + currentPotFocused.potId, minutesDurationToWater, "Your plant is ready for harvest!", string.Empty);
+                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerWater + currentPotFocused.potId, minutesDurationToWater, "Your plant is ready for harvest!", string.Empty);
 
             }
         }
@@ -216,8 +217,8 @@ public class MetaGameController : MonoBehaviour
             currentPotFocused.UpdateUI();
             currentPotFocused.Save();
 
-            LocalNotificationsManager.CancelNotification(1 + currentPotFocused.potId);
-            LocalNotificationsManager.CancelNotification(13 + currentPotFocused.potId);
+            LocalNotificationsManager.CancelNotification((int)NotificationId.FlowerWater + currentPotFocused.potId);
+            LocalNotificationsManager.CancelNotification((int)NotificationId.FlowerHarvest + currentPotFocused.potId);
 
             ClosePanelPot();
         }

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
+using Data;
 
 
 public class MetaGameFlowerPot : MonoBehaviour {
@@ -188,13 +189,13 @@ public class MetaGameFlowerPot : MonoBehaviour {
             if(flowerSetup.growthLevel < 4)
             {
                 Debug.Log("Notifications: water");
-                LocalNotificationsManager.CreateLocalNotification(1 + potId, (float)MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].totalMinutes,
+                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerWater + potId, (float)MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].totalMinutes,
                   "Your plant needs watering!", string.Empty);
             }
             else
             {
                 Debug.Log("Notifications: harvest");
-                LocalNotificationsManager.CreateLocalNotification(13 + potId, (float)MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].totalMinutes,
+                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerHarvest + potId, (float)MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].totalMinutes,
                  "Your plant is ready for harvest!", string.Empty);
             }
 
@@ -230,7 +231,7 @@ public class MetaGameFlowerPot : MonoBehaviour {
                 Save();
 
 
-                LocalNotificationsManager.CreateLocalNotification(13 + potId, (float)MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].timeBetweenRewardsInMinutes,
+                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerHarvest + potId, (float)MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].timeBetweenRewardsInMinutes,
                  "Your plant is ready for harvest!", string.Empty);
             }
             UpdateUI();

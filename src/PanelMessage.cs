@@ -245,7 +245,7 @@ public class PanelMessage : MonoBehaviour {
 	public void UseHint(){
 		AudioManager.PlaySoundGenericButton();
 
-        if (StorageManager.GetCurrency(StorageManager.Currencies.Coins) >= 25) {
+        if (StorageManager.GetCurrency(StorageManager.Currencies.Coins) >= AppConfig.pricePowerUp_Hint) {
             GameController.instance.CallPowerUp_RevealLetter();
             this.gameObject.SetActive(false);
 		}

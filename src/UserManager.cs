@@ -223,7 +223,7 @@ public class UserManager
 	public static void IncreaseNextLevelForStarsReward(){
 		// Each call grants 3 stars and moves the next reward 10 levels on, e.g. level 10 becomes
 		// 20.
-		StorageManager.AddCurrency (StorageManager.Currencies.Stars, 3);
+		StorageManager.AddCurrency (StorageManager.Currencies.Stars, AppConfig.rewardStarsPerRegion);
 		nextLevelForStarsReward += 10;
 		SaveLocalUserData ();
 	}

@@ -172,8 +172,8 @@ public class ViewController : MonoBehaviour
     {
         HideAll();
 
-        panelEndScreenTextRewardPerLevel.text = "x" + 25;
-        panelEndScreenTextRewardPerFreeVideo.text ="x"+ 25;
+        panelEndScreenTextRewardPerLevel.text = "x" + AppConfig.rewardCoinsPerLevel;
+        panelEndScreenTextRewardPerFreeVideo.text ="x"+ AppConfig.rewardCoinsPerFreeVideo;
 
 
         // Rewarded Video button
