@@ -17,7 +17,7 @@ public class AnimalSpineController : MonoBehaviour
 
     public void Initialize()
     {
-        this.skeletonAnimation = base.gameObject.GetComponent<SkeletonAnimation>();
+        this.skeletonAnimation = gameObject.GetComponent<SkeletonAnimation>();
 
         if (skeletonAnimation != null)
         {

@@ -7,6 +7,6 @@ public class AutoRotate : MonoBehaviour
     private void Update()
     {
         // Scaled by frame time, so rotSpeed is degrees per second on each axis.
-        base.transform.Rotate(Time.deltaTime * rotSpeed);
+        transform.Rotate(Time.deltaTime * rotSpeed);
     }
 }

@@ -8,7 +8,7 @@ public class GameCameraController : MonoBehaviour
     public void Initialize()
     {
         // Stays null if there is no Camera, so Update does nothing.
-        camera = base.gameObject.GetComponent<Camera>();
+        camera = gameObject.GetComponent<Camera>();
     }
 
     private void Update()

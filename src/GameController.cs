@@ -211,7 +211,7 @@ public class GameController : MonoBehaviour
 			}
 
 			// Load background and animals from level
-			GameObject backgroundGO = (GameObject)Instantiate(Resources.Load<GameObject>("GameBackgrounds/" + currentLevel.background));
+			GameObject backgroundGO = Instantiate(Resources.Load<GameObject>("GameBackgrounds/" + currentLevel.background));
 			backgroundGO.transform.SetParent(backgroundContainer);
 
 			// Only the animal whose object name matches the level's character model is kept; the

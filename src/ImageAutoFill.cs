@@ -11,10 +11,10 @@ public class ImageAutoFill : MonoBehaviour
 
     public void Initialize(float target, AudioClip audioClip = null)
     {
-        image = base.gameObject.GetComponent<Image>();
+        image = gameObject.GetComponent<Image>();
         image.fillAmount = 0f;
         imageFillTarget = target;
-        if ((bool)audioClip)
+        if (audioClip)
         {
             optionalSound = audioClip;
         }
@@ -26,10 +26,10 @@ public class ImageAutoFill : MonoBehaviour
         // plays the sound.
         image.fillAmount = Mathf.Lerp(image.fillAmount, imageFillTarget, Time.deltaTime * 2f);
         // With no sound set, the component keeps updating every frame.
-        if (image.fillAmount >= 0.98f && (bool)optionalSound)
+        if (image.fillAmount >= 0.98f && optionalSound)
         {
             AudioManager.PlaySound(optionalSound);
-            Object.Destroy(this);
+            Destroy(this);
         }
     }
 }

@@ -338,7 +338,7 @@ public class MenuController : MonoBehaviour
         {
             DateTime lastDailyRewardTime = DateTime.Parse(PlayerPrefs.GetString("lastDailyRewardTime"));
 
-            TimeSpan diff = TimeSpan.FromTicks((serverTime - lastDailyRewardTime).Ticks);
+            TimeSpan diff = serverTime - lastDailyRewardTime;
             Debug.Log("Difference between dates: " + diff.TotalMinutes);
 
             if (diff.TotalMinutes >= 0)

@@ -177,14 +177,14 @@ public class MetaGameController : MonoBehaviour
         // Moves the scheduled upgrade 30 minutes earlier. Both notification ids for the pot are
         // cancelled, and the reminder is scheduled again only if the new time is still in the
         // future.
-        DateTime updatedDate = (DateTime)currentPotFocused.flowerSetup.timeForUpgrade;
-        currentPotFocused.flowerSetup.timeForUpgrade = (CustomUtils.JsonDateTime)updatedDate.AddMinutes(-30d);
+        DateTime updatedDate = currentPotFocused.flowerSetup.timeForUpgrade;
+        currentPotFocused.flowerSetup.timeForUpgrade = updatedDate.AddMinutes(-30d);
         LocalNotificationsManager.CancelNotification((int)NotificationId.FlowerWater + currentPotFocused.potId);
         LocalNotificationsManager.CancelNotification((int)NotificationId.FlowerHarvest + currentPotFocused.potId);
 
-        if (DateTime.Now < (DateTime)currentPotFocused.flowerSetup.timeForUpgrade)
+        if (DateTime.Now < currentPotFocused.flowerSetup.timeForUpgrade)
         {
-            double minutesDurationToWater = ((DateTime)currentPotFocused.flowerSetup.timeForUpgrade - DateTime.Now).TotalMinutes;
+            double minutesDurationToWater = (currentPotFocused.flowerSetup.timeForUpgrade - DateTime.Now).TotalMinutes;
             // Below level 4 the next step is watering; from level 4 upwards it is harvest.
             if (currentPotFocused.flowerSetup.growthLevel < 4)
             {

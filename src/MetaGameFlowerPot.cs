@@ -189,13 +189,13 @@ public class MetaGameFlowerPot : MonoBehaviour {
             if(flowerSetup.growthLevel < 4)
             {
                 Debug.Log("Notifications: water");
-                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerWater + potId, (float)MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].totalMinutes,
+                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerWater + potId, MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].totalMinutes,
                   "Your plant needs watering!", string.Empty);
             }
             else
             {
                 Debug.Log("Notifications: harvest");
-                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerHarvest + potId, (float)MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].totalMinutes,
+                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerHarvest + potId, MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].totalMinutes,
                  "Your plant is ready for harvest!", string.Empty);
             }
 
@@ -231,7 +231,7 @@ public class MetaGameFlowerPot : MonoBehaviour {
                 Save();
 
 
-                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerHarvest + potId, (float)MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].timeBetweenRewardsInMinutes,
+                LocalNotificationsManager.CreateLocalNotification((int)NotificationId.FlowerHarvest + potId, MetaGameController.instance.flowersInfo[flowerSetup.flowerId - 1].timeBetweenRewardsInMinutes,
                  "Your plant is ready for harvest!", string.Empty);
             }
             UpdateUI();

@@ -57,7 +57,7 @@ public class MetaGameFlowerPotDataManager
             {
                 // A growing plant needs attention only after its upgrade time has passed; watering
                 // and reward states always do.
-                if (DateTime.Now > (DateTime)flower.timeForUpgrade)
+                if (DateTime.Now > flower.timeForUpgrade)
                 {
                     needsAttention = true;
                 }

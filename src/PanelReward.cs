@@ -22,7 +22,7 @@ public class PanelReward : MonoBehaviour
 
     public static void ShowPanelAndReward(int _rewardedAmount)
     {
-        if (!(instance == null))
+        if (instance != null)
         {
             rewardedAmount = _rewardedAmount;
             instance.textAmmountCoins.text = "x" + rewardedAmount;
@@ -36,7 +36,7 @@ public class PanelReward : MonoBehaviour
 
     public void ClosePanel()
     {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     public void ClaimReward()
@@ -47,11 +47,11 @@ public class PanelReward : MonoBehaviour
         // Scene names must match the build's scene names exactly, or no effect plays.
         if (SceneManager.GetActiveScene().name == "MainMenu" && MenuController.instance != null)
         {
-            MenuController.instance.GenerateFloatingCoinsToCurrencyIcon(25, base.transform.position);
+            MenuController.instance.GenerateFloatingCoinsToCurrencyIcon(25, transform.position);
         }
         if (SceneManager.GetActiveScene().name == "Game" && GameController.instance != null)
         {
-            GameController.instance.viewController.GenerateFloatingCoinsToCurrencyIcon(25, base.transform.position, 100);
+            GameController.instance.viewController.GenerateFloatingCoinsToCurrencyIcon(25, transform.position, 100);
         }
     }
 }

@@ -148,11 +148,11 @@ public class RecipeMiniGameController : MonoBehaviour
         JSON.Parse(filesRecipesAsset[GetRecipeNum(filesRecipesAsset)].text);
         JSONNode words = JSON.Parse(filesRecipesAsset[GetRecipeNum(filesRecipesAsset)].text);
 
-        titleRecipe.text = (string)words["title"];
+        titleRecipe.text = words["title"];
         string[] recipeWordsUpperCase = new string[words["words"].Count];
         for (int i = 0; i < recipeWordsUpperCase.Length; i++)
         {
-            recipeWordsUpperCase[i] = (string)words["words"][i];
+            recipeWordsUpperCase[i] = words["words"][i];
         }
 
         m_rowsAnswers.Clear();
@@ -223,7 +223,7 @@ public class RecipeMiniGameController : MonoBehaviour
         {
             wordCount = 0;
 
-            GameObject tmpLetterRowPrefab = Instantiate(lettersRowPrefab, scrambleWordsPanelParent) as GameObject;
+            GameObject tmpLetterRowPrefab = Instantiate(lettersRowPrefab, scrambleWordsPanelParent);
 
             int letterCount = 0;
             foreach (char[] tmpWord in charRows)
@@ -232,7 +232,7 @@ public class RecipeMiniGameController : MonoBehaviour
                 // two spacers.
                 if (letterCount > 0)
                 {
-                    GameObject l = Instantiate(letterPrefab, tmpLetterRowPrefab.transform) as GameObject;
+                    GameObject l = Instantiate(letterPrefab, tmpLetterRowPrefab.transform);
                     LetterResult lr = l.GetComponent<LetterResult>();
                     lr.Initialize(string.Empty, false);
                     lr.SetHidden();
@@ -244,7 +244,7 @@ public class RecipeMiniGameController : MonoBehaviour
                 }
                 foreach (char c in tmpWord)
                 {
-                    GameObject l = Instantiate(letterPrefab, tmpLetterRowPrefab.transform) as GameObject;
+                    GameObject l = Instantiate(letterPrefab, tmpLetterRowPrefab.transform);
                     LetterResult lr = l.GetComponent<LetterResult>();
                     lr.Initialize(c.ToString(), false);
                     lr.SetVisible(true);

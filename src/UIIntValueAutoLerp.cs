@@ -11,7 +11,7 @@ public class UIIntValueAutoLerp : MonoBehaviour
 
     private void Start()
     {
-        textValue = base.gameObject.GetComponent<Text>();
+        textValue = gameObject.GetComponent<Text>();
         valueHelper = StorageManager.GetCurrency(valueType);
         textValue.text = CustomUtils.GetIntFormated(Mathf.RoundToInt(StorageManager.GetCurrency(valueType)));
     }
@@ -19,7 +19,7 @@ public class UIIntValueAutoLerp : MonoBehaviour
     private void Update()
     {
         int currency = StorageManager.GetCurrency(valueType);
-        if ((float)currency != valueHelper)
+        if (currency != valueHelper)
         {
             // Eases toward the stored value; rounding hides the leftover gap.
             valueHelper = Mathf.Lerp(valueHelper, currency, Time.deltaTime * 2f);

@@ -251,7 +251,7 @@ public class ViewController : MonoBehaviour
             // t grows by half of deltaTime per frame, so Lerp reaches the stored balance after
             // about 2 seconds of unscaled-by-pause play; Lerp clamps t at 1, so the label then
             // holds the real value until boolAnimationCurrency is cleared.
-            panelCurrencyCoinsValue.text = CustomUtils.GetIntFormated((int)Mathf.Lerp((float)fakeCurrencyValue, (float)StorageManager.GetCurrency(StorageManager.Currencies.Coins), t));
+            panelCurrencyCoinsValue.text = CustomUtils.GetIntFormated((int)Mathf.Lerp(fakeCurrencyValue, StorageManager.GetCurrency(StorageManager.Currencies.Coins), t));
             t += Time.deltaTime / 2;
             yield return new WaitForEndOfFrame();
         }
