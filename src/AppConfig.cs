@@ -60,8 +60,7 @@ public class AppConfig {
 
     public static DailyOfferData DailyOfferDataProp {
         get {
-            DailyOfferData _dailyOfferData = new DailyOfferData(AppConfig.rewardCoinsPerLevel * 100, 25);
-            return _dailyOfferData;
+            return new DailyOfferData(AppConfig.rewardCoinsPerLevel * 100, 25);
         }
     }
 

@@ -20,14 +20,11 @@ public class CustomUtils {
 	/// Whole seconds since the Unix epoch in UTC, truncated. For example, 90.7 seconds gives 90.
 	/// </summary>
 	public static int GetDateNowOnTimeStamp() {
-        int timestamp = (Int32)(DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
-        return timestamp;
+        return (Int32)(DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
 	}
 
 	public static String GetDateOnStringFormat(DateTime dateTime){
-		string date = dateTime.ToString ("yyyy-MM-dd HH:mm:ss");	
-
-		return date;
+		return dateTime.ToString ("yyyy-MM-dd HH:mm:ss");
 	}
 
 	/// <summary>
@@ -227,8 +224,7 @@ public class CustomUtils {
     public static Vector2 GetScreenCoordinates(RectTransform uiElement) {
         Vector3[] worldCorners = new Vector3[4];
         uiElement.GetWorldCorners(worldCorners);
-        Vector2 viewportPosition = new Vector2(worldCorners[0].x, worldCorners[0].y);
-        return viewportPosition;
+        return new Vector2(worldCorners[0].x, worldCorners[0].y);
     }
 
     public static string GetFacebookImageUrl(string userId, int imgWidth, int imgHeight, string imageType = "large") {

@@ -56,9 +56,8 @@ public class ExtraWordManager : MonoBehaviour
 		} 
 
 
-		var dbPath = filepath;
-		_connection = new SQLiteConnection (dbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
-		Debug.Log ("Final PATH: " + dbPath);
+		_connection = new SQLiteConnection (filepath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+		Debug.Log ("Final PATH: " + filepath);
 	}
 
 	public void CreateTestDataBase ()

@@ -118,9 +118,6 @@ public class LevelPopUp : MonoBehaviour
             // First we Parse the JSON
             JSONNode json = JSON.Parse(jsonFile.text);
 
-            // The count property represents the amount of content attributes on the level JSON
-            int length = json.Count;
-
             // Store the basic data in the level object
             currentLevel.letters = json["letters"];
             currentLevel.background = json["background"].AsInt;

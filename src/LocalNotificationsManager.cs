@@ -110,21 +110,20 @@ public class LocalNotificationsManager : MonoBehaviour
 
         Debug.Log("Notifications enabled");
 
-        DateTime now = DateTime.Now;
-        now = now.AddMinutes(minutesFromNow);
+        DateTime notificationTime = DateTime.Now.AddMinutes(minutesFromNow);
 
 
-        if (!CanScheduleNotificationOverCloseTime(now))
+        if (!CanScheduleNotificationOverCloseTime(notificationTime))
         {
             Debug.Log("Cancelling notification schedule due close time from other one");
             return;
         }
 
-        Debug.Log("LocalNotification scheduled at: " + now);
+        Debug.Log("LocalNotification scheduled at: " + notificationTime);
 
         // Save also internally on playerprefs , no API on Simple Android!
-        AddNewNotificationTime(now);
-        PlayerPrefs.SetString("notificationDate_" + id, CustomUtils.GetDateOnStringFormat(now));
+        AddNewNotificationTime(notificationTime);
+        PlayerPrefs.SetString("notificationDate_" + id, CustomUtils.GetDateOnStringFormat(notificationTime));
 
         var notificationParams = new NotificationParams
         {

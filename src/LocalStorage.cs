@@ -10,11 +10,7 @@ public class LocalStorage {
 	/// The trailing slash lets callers append names with plain concatenation.
 	/// </summary>
 	public static string GetLocalPath() {
-		string path = string.Empty;
-
-        path = Application.persistentDataPath + "/";
-
-		return path;
+		return Application.persistentDataPath + "/";
 	}
 
 	public static void SaveLocalFile(string fileName, string text){
@@ -55,13 +51,11 @@ public class LocalStorage {
 	/// </summary>
 	public static string ReadLocalFile(string fileName) {
         fileName = System.IO.Path.Combine(GetLocalPath(), fileName);
-        string line = File.ReadAllText (fileName);
-		return line;
+        return File.ReadAllText (fileName);
 	}
 
 	public static byte[] LoadImage(string fileName) {
-		byte[] bytes = File.ReadAllBytes(Path.Combine(GetLocalPath(), fileName));
-		return bytes;
+		return File.ReadAllBytes(Path.Combine(GetLocalPath(), fileName));
 	}
 
 	public static void SaveImage(string fileName, byte[] imageBytes){

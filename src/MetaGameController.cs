@@ -73,8 +73,7 @@ public class MetaGameController : MonoBehaviour
         flowersInfo.Clear();
         foreach (var item in arrLoaded)
         {
-            MetaFlower newFlower = (MetaFlower)item;
-            flowersInfo.Add(newFlower);
+            flowersInfo.Add((MetaFlower)item);
         }
     }
 

@@ -142,10 +142,6 @@ public class RecipeMiniGameController : MonoBehaviour
     public void GetAnswers()
     {
         TextAsset[] filesRecipesAsset = Resources.LoadAll<TextAsset>("TextFiles/Recipes");
-        // GetRecipeNum runs three times in this method, and each call may write PlayerPrefs.
-        string text = filesRecipesAsset[GetRecipeNum(filesRecipesAsset)].text;
-
-        JSON.Parse(filesRecipesAsset[GetRecipeNum(filesRecipesAsset)].text);
         JSONNode words = JSON.Parse(filesRecipesAsset[GetRecipeNum(filesRecipesAsset)].text);
 
         titleRecipe.text = words["title"];

@@ -50,8 +50,6 @@ public class SeedEntry : MonoBehaviour {
             textHowToUnlock.text = string.Empty;
         }
     
-        int flowerId = 0;
-        int.TryParse(flower.name, out flowerId);
         iconFlower.sprite = flower.bagSeedSprite;
     }
 
