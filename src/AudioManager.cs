@@ -49,12 +49,12 @@ public class AudioManager : MonoBehaviour {
         currentSource = 0;
         // Up to ten effects can overlap. The eleventh reuses the first source and cuts it off.
         for (int i = 0; i < numSources; i++) {
-            GameObject o = new GameObject();
-            AudioSource t = o.AddComponent<AudioSource>();
-            t.playOnAwake = false;
-            t.volume = 0.6f;
-            o.transform.parent = transform;
-            sources[i] = t;
+            GameObject sourceGo = new GameObject();
+            AudioSource source = sourceGo.AddComponent<AudioSource>();
+            source.playOnAwake = false;
+            source.volume = 0.6f;
+            sourceGo.transform.parent = transform;
+            sources[i] = source;
         }
 
         // Without a saved key, a flag keeps its current static value, which is false on first

@@ -114,30 +114,30 @@ public class BallsMiniGameController : MonoBehaviour {
 
         initialPositionsClone = ShufflePositions(initialPositionsClone);
 
-        int i2 = 0;
+        int potIndex = 0;
         foreach (MiniGamePot pot in pots)
         {
 
-            pot.targetPosition = initialPositionsClone[i2];
-            i2++;
+            pot.targetPosition = initialPositionsClone[potIndex];
+            potIndex++;
         }
 
         if(gameState == GameStates.Randomizing)
             Invoke("RandomizePositions",0.25f);
     }
 
-    public Vector3[] ShufflePositions(Vector3[] ts)
+    public Vector3[] ShufflePositions(Vector3[] positions)
     {
 
-        for (int i = 0; i < ts.Length; i++)
+        for (int i = 0; i < positions.Length; i++)
         {
-            var temp = ts[i];
-            int randomIndex = Random.Range(i, ts.Length);
-            ts[i] = ts[randomIndex];
-            ts[randomIndex] = temp;
+            var temp = positions[i];
+            int randomIndex = Random.Range(i, positions.Length);
+            positions[i] = positions[randomIndex];
+            positions[randomIndex] = temp;
         }
 
-        return ts;
+        return positions;
     }
 
     public void SelectPot(int potId)

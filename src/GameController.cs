@@ -665,10 +665,10 @@ public class GameController : MonoBehaviour
 		foreach (GameInputLetter letter in lettersButtons)
 		{
 			int randomIndex = Random.Range (0, positions.Count);
-			Vector3 lerp = positions [randomIndex];
+			Vector3 position = positions [randomIndex];
 			positions.RemoveAt (randomIndex);
 
-			letter.targetPosition = lerp;
+			letter.targetPosition = position;
 		}
 
         AudioManager.PlaySound ("Shuffle_Letters");

@@ -81,14 +81,14 @@ public class LocalNotificationsManager : MonoBehaviour
         {
             foreach (DateTime reg in registeredNotifications)
             {
-                double regInMinutes = Math.Abs((requestedTime - reg).TotalMinutes);
+                double minutesApart = Math.Abs((requestedTime - reg).TotalMinutes);
                 
 
-                Debug.Log("Diff: " + regInMinutes);
+                Debug.Log("Diff: " + minutesApart);
 
-                if (regInMinutes < 29)
+                if (minutesApart < 29)
                 {
-                    Debug.Log("Date < 30min founded, cant register:" + reg + " >> " + requestedTime + " >> diffAbs: " + regInMinutes);
+                    Debug.Log("Date < 30min founded, cant register:" + reg + " >> " + requestedTime + " >> diffAbs: " + minutesApart);
                     can = false;
                     break;
                 }

@@ -55,7 +55,7 @@ public class MapControl : MonoBehaviour
 
     private GameObject centralBlockRegion;
     private GameObject above1BlockRegion;
-    private GameObject abode2BlockRegion;
+    private GameObject above2BlockRegion;
     private GameObject below1BlockRegion;
     private GameObject below2BlockRegion;
 
@@ -177,13 +177,13 @@ public class MapControl : MonoBehaviour
 
             // Neighbours take their region index from the new centre block instead of from
             // currentRegionIndex, so the map keeps following the scroll.
-            int indexGameRegionParse = blockRegionsList[closestContainerId].GetComponent<BlockRegionControl>().index;
+            int centerRegionIndex = blockRegionsList[closestContainerId].GetComponent<BlockRegionControl>().index;
 
-            blockRegionsList[previous1Id].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse + 1, TopOrBottom.Neither);
-            blockRegionsList[previous2Id].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse + 2, TopOrBottom.Neither);
-            blockRegionsList[next1Id].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse - 1, TopOrBottom.Neither);
-            blockRegionsList[next2Id].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse - 2, TopOrBottom.Neither);
-            blockRegionsList[closestContainerId].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse, TopOrBottom.Neither);
+            blockRegionsList[previous1Id].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex + 1, TopOrBottom.Neither);
+            blockRegionsList[previous2Id].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex + 2, TopOrBottom.Neither);
+            blockRegionsList[next1Id].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex - 1, TopOrBottom.Neither);
+            blockRegionsList[next2Id].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex - 2, TopOrBottom.Neither);
+            blockRegionsList[closestContainerId].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex, TopOrBottom.Neither);
 
 
             // Invoke with zero delay runs the avatar placement at a later point rather than
@@ -195,7 +195,7 @@ public class MapControl : MonoBehaviour
     {
         // Uses the region saved in Awake, not the block now at the centre, so the map returns to
         // the player's current region.
-        int indexGameRegionParse = currentRegionIndex;
+        int centerRegionIndex = currentRegionIndex;
 
         closestContainerId = GetClosestFarmContainer();
         previous1Id = GetPreviousPart(closestContainerId);
@@ -208,11 +208,11 @@ public class MapControl : MonoBehaviour
         blockRegionsList[next1Id].GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -centralBlockRegion.GetComponent<RectTransform>().rect.height) + blockRegionsList[closestContainerId].GetComponent<RectTransform>().anchoredPosition;
         blockRegionsList[next2Id].GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -centralBlockRegion.GetComponent<RectTransform>().rect.height * 2.0f) + blockRegionsList[closestContainerId].GetComponent<RectTransform>().anchoredPosition;
 
-        blockRegionsList[closestContainerId].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse, TopOrBottom.Neither);
-        blockRegionsList[previous1Id].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse + 1, TopOrBottom.Neither);
-        blockRegionsList[previous2Id].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse + 2, TopOrBottom.Neither);
-        blockRegionsList[next1Id].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse - 1, TopOrBottom.Neither);
-        blockRegionsList[next2Id].GetComponent<BlockRegionControl>().UpdateRegion(indexGameRegionParse - 2, TopOrBottom.Neither);
+        blockRegionsList[closestContainerId].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex, TopOrBottom.Neither);
+        blockRegionsList[previous1Id].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex + 1, TopOrBottom.Neither);
+        blockRegionsList[previous2Id].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex + 2, TopOrBottom.Neither);
+        blockRegionsList[next1Id].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex - 1, TopOrBottom.Neither);
+        blockRegionsList[next2Id].GetComponent<BlockRegionControl>().UpdateRegion(centerRegionIndex - 2, TopOrBottom.Neither);
 
         CenterOnCurrentButton();
         Invoke("UpdatePositionAvatar", 0.0f);
@@ -256,10 +256,10 @@ public class MapControl : MonoBehaviour
         above1BlockRegion.GetComponent<BlockRegionControl>().UpdateRegion(currentRegionIndex + 1, TopOrBottom.Neither);
         blockRegionsList.Add(above1BlockRegion);
 
-        abode2BlockRegion = Instantiate(blockRegion, ContentScrollView.transform);
-        abode2BlockRegion.GetComponent<RectTransform>().anchoredPosition =  new Vector2(0, centralBlockRegion.GetComponent<RectTransform>().rect.height * 2.0f) + centralBlockRegion.GetComponent<RectTransform>().anchoredPosition;
-        abode2BlockRegion.GetComponent<BlockRegionControl>().UpdateRegion(currentRegionIndex + 2, TopOrBottom.Neither);
-        blockRegionsList.Add(abode2BlockRegion);
+        above2BlockRegion = Instantiate(blockRegion, ContentScrollView.transform);
+        above2BlockRegion.GetComponent<RectTransform>().anchoredPosition =  new Vector2(0, centralBlockRegion.GetComponent<RectTransform>().rect.height * 2.0f) + centralBlockRegion.GetComponent<RectTransform>().anchoredPosition;
+        above2BlockRegion.GetComponent<BlockRegionControl>().UpdateRegion(currentRegionIndex + 2, TopOrBottom.Neither);
+        blockRegionsList.Add(above2BlockRegion);
 
         below1BlockRegion = Instantiate(blockRegion, ContentScrollView.transform);
         below1BlockRegion.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -centralBlockRegion.GetComponent<RectTransform>().rect.height) + centralBlockRegion.GetComponent<RectTransform>().anchoredPosition;

@@ -171,9 +171,9 @@ public class RecipeMiniGameController : MonoBehaviour
     {
         // The stored index is clamped into the range of loaded recipe files, so an out-of-range
         // value replays the last recipe.
-        int num = PlayerPrefs.GetInt("ExtraCurrentLevelKey", 0);
-        num = Mathf.Clamp(num, 0, recipes.Length - 1);
-        int nextLevel = num + 1;
+        int recipeIndex = PlayerPrefs.GetInt("ExtraCurrentLevelKey", 0);
+        recipeIndex = Mathf.Clamp(recipeIndex, 0, recipes.Length - 1);
+        int nextLevel = recipeIndex + 1;
 
         // The key is written only when the next index is at or past the last file. Below that, the
         // stored value is not advanced here.
@@ -181,7 +181,7 @@ public class RecipeMiniGameController : MonoBehaviour
         {
             PlayerPrefs.SetInt("ExtraCurrentLevelKey", nextLevel);
         }
-        return num;
+        return recipeIndex;
     }
 
     public void ClearScrambledWords()
@@ -219,7 +219,7 @@ public class RecipeMiniGameController : MonoBehaviour
         {
             wordCount = 0;
 
-            GameObject tmpLetterRowPrefab = Instantiate(lettersRowPrefab, scrambleWordsPanelParent);
+            GameObject letterRow = Instantiate(lettersRowPrefab, scrambleWordsPanelParent);
 
             int letterCount = 0;
             foreach (char[] tmpWord in charRows)
@@ -228,7 +228,7 @@ public class RecipeMiniGameController : MonoBehaviour
                 // two spacers.
                 if (letterCount > 0)
                 {
-                    GameObject l = Instantiate(letterPrefab, tmpLetterRowPrefab.transform);
+                    GameObject l = Instantiate(letterPrefab, letterRow.transform);
                     LetterResult lr = l.GetComponent<LetterResult>();
                     lr.Initialize(string.Empty, false);
                     lr.SetHidden();
@@ -240,7 +240,7 @@ public class RecipeMiniGameController : MonoBehaviour
                 }
                 foreach (char c in tmpWord)
                 {
-                    GameObject l = Instantiate(letterPrefab, tmpLetterRowPrefab.transform);
+                    GameObject l = Instantiate(letterPrefab, letterRow.transform);
                     LetterResult lr = l.GetComponent<LetterResult>();
                     lr.Initialize(c.ToString(), false);
                     lr.SetVisible(true);
@@ -256,7 +256,7 @@ public class RecipeMiniGameController : MonoBehaviour
             {
                 // Only row 0 is visible at start. Child order under scrambleWordsPanelParent
                 // matches m_rowsAnswers indices, and UnlockNextRow and Hint rely on that.
-                tmpLetterRowPrefab.SetActive(false);
+                letterRow.SetActive(false);
             }
 
             rowsTotalCount++;
@@ -273,12 +273,12 @@ public class RecipeMiniGameController : MonoBehaviour
         List<LetterResult> myLetters = new List<LetterResult>();
         string letters = string.Empty;
 
-        foreach (var row in rowParent.GetComponentsInChildren<LetterResult>())
+        foreach (var letter in rowParent.GetComponentsInChildren<LetterResult>())
         {
-            if (row.setIdOnRow == idWordOnRow)
+            if (letter.setIdOnRow == idWordOnRow)
             {
-                myLetters.Add(row);
-                letters += row.letterStr;
+                myLetters.Add(letter);
+                letters += letter.letterStr;
             }
         }
 
@@ -323,39 +323,39 @@ public class RecipeMiniGameController : MonoBehaviour
 
     public bool CheckIfCompletedPuzzle()
     {
-        bool completed = true;
+        bool allGuessed = true;
 
         foreach (var rowGroup in m_rowsAnswers)
         {
-            foreach (var row in rowGroup)
+            foreach (var word in rowGroup)
             {
-                if (!row.guessed)
+                if (!word.guessed)
                 {
-                    completed = false;
+                    allGuessed = false;
                 }
 
             }
 
         }
 
-        Debug.Log("Completed : " + completed);
+        Debug.Log("Completed : " + allGuessed);
 
-        return completed;
+        return allGuessed;
     }
 
     public bool CheckRow(List<RecipeWord> rowAnswers)
     {
-        bool completed = true;
+        bool allGuessed = true;
         foreach (RecipeWord word in rowAnswers)
         {
             if (!word.guessed)
             {
-                completed = false;
+                allGuessed = false;
                 break;
             }
         }
 
-        return completed;
+        return allGuessed;
     }
     public void UnlockNextRow(int idRow)
     {
@@ -381,8 +381,7 @@ public class RecipeMiniGameController : MonoBehaviour
             textReward.text = "x" + (rewardForRowCompleted * completedRows).ToString();
         }
 
-        // This reads the field, set once the whole puzzle is solved. CheckIfCompletedPuzzle and
-        // CheckRow use their own locals named completed.
+        // The field is set once the whole puzzle is solved.
         hintButton.interactable = !completed;
     }
 
@@ -403,11 +402,11 @@ public class RecipeMiniGameController : MonoBehaviour
         foreach (var rowGroup in m_rowsAnswers)
         {
             notGuessedIdWord = 0;
-            foreach (var row in rowGroup)
+            foreach (var word in rowGroup)
             {
-                if (!row.guessed)
+                if (!word.guessed)
                 {
-                    unguessedWord = row;
+                    unguessedWord = word;
                     break;
                 }
                 notGuessedIdWord++;
@@ -432,15 +431,15 @@ public class RecipeMiniGameController : MonoBehaviour
     
         // Counts the tiles before the word plus its already-fixed letters. That count gives the
         // target sibling index and the position of the next answer letter to place.
-        foreach (var x in rowGO.GetComponentsInChildren<LetterResult>())
+        foreach (var letter in rowGO.GetComponentsInChildren<LetterResult>())
         {
-            if (x.setIdOnRow != notGuessedIdWord)
+            if (letter.setIdOnRow != notGuessedIdWord)
             {
                 increaseLetterIndex ++;
                 continue;
             }
 
-            if (!x.FixedInGrid)
+            if (!letter.FixedInGrid)
             {
                 break;
             }

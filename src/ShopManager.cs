@@ -86,9 +86,9 @@ public class ShopManager : MonoBehaviour
             //Restore the purchases in the case they are not consumables
             Debug.Log("before force restore for android");
             Debug.Log("IAP.androidPurchasedItems.lenght :" + IAP.androidPurchasedItems.Count);
-            foreach (GooglePurchase val in IAP.androidPurchasedItems)
+            foreach (GooglePurchase purchase in IAP.androidPurchasedItems)
             {
-                if (val.productId == ShopItemsIds.wordfarm_noads.ToString())
+                if (purchase.productId == ShopItemsIds.wordfarm_noads.ToString())
                 {
                     Debug.Log("Restore NoAds");
                     UserManager.SetNoAdsEnabled();

@@ -101,15 +101,15 @@ public class ViewController : MonoBehaviour
             // Hidden by default so the button only reappears when the objective is met below.
             buttonPlayBallGame.SetActive(false);
 
-        int crr = UserManager.extraWords;
+        int extraWords = UserManager.extraWords;
 
-        textMyExtraWords.text = crr.ToString();
-            panelExtraWordsTextRemainingWords.text = crr + "/" + UserManager.extraWordsObjective;
+        textMyExtraWords.text = extraWords.ToString();
+            panelExtraWordsTextRemainingWords.text = extraWords + "/" + UserManager.extraWordsObjective;
             // Integer division first: with 7 of 10 words, 7*100/10 = 70, times 0.01 gives 0.7. A
             // zero objective throws DivideByZeroException.
-            panelExtraWordsFilledImage.fillAmount = (crr * 100 / UserManager.extraWordsObjective) * 0.01f;
+            panelExtraWordsFilledImage.fillAmount = (extraWords * 100 / UserManager.extraWordsObjective) * 0.01f;
 
-        if (crr >= UserManager.extraWordsObjective)
+        if (extraWords >= UserManager.extraWordsObjective)
         {
             extraWordsButtonAnimator.Play("bounce");
             buttonPlayBallGame.SetActive(true);
